@@ -234,10 +234,11 @@ public class HeadTrackingEditor : Editor
                 // The handle is aligned to the screen orientation. A dragged world position is
                 // turned back into parent-local space before it is stored.
                 position = Handles.PositionHandle(position, Quaternion.Euler(tracker.m_ScreenOrientation));
-                if (GUI.changed)
+                if (GUI.changed && tracker.transform.parent != null)
                 {
                     // GUI.changed is set when the handle was dragged during this event, so the
-                    // stored value is only written then.
+                    // stored value is only written then, and only when there is a parent to be
+                    // relative to.
                     Vector3 localPos = tracker.transform.parent.InverseTransformPoint(position);
                     tracker.m_ScreenPosition = localPos;
                 }

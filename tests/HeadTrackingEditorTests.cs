@@ -100,6 +100,12 @@ public class HeadTrackingEditorTests
         Draw(false);
         Assert.Equal("(-5.00, 5.00, 5.00)", m_Tracker.m_ScreenPosition.ToString());
 
+        m_Head.transform.parent = null;
+        Handles.draggedPosition = new Vector3(1, 1, 1);
+        Draw(false);
+        Assert.Equal("(-5.00, 5.00, 5.00)", m_Tracker.m_ScreenPosition.ToString());
+        m_Head.transform.parent = m_Rig.transform;
+
         Tools.current = Tool.Rotate;
         Handles.draggedRotation = Quaternion.Euler(new Vector3(10, -90, 20));
         Draw(false);
