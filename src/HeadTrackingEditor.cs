@@ -177,7 +177,7 @@ public class HeadTrackingEditor : Editor
 	    EditorGUILayout.BeginHorizontal();
 		    // Copy the property so that stepping through its children does not move the stored
 		    // m_TrackerAxisReorderingFormat iterator, which is reused on every repaint.
-		    SerializedProperty reorderingProperty = m_TrackerAxisReorderingFormat.Copy();;
+		    SerializedProperty reorderingProperty = m_TrackerAxisReorderingFormat.Copy();
 		    // NextVisible(true) enters the first child; the next call moves on to its following
 		    // sibling. MultiPropertyField then draws one consecutive property per sublabel, so
 		    // three here for X, Y and Z.
@@ -224,7 +224,7 @@ public class HeadTrackingEditor : Editor
         // With no parent, the handle and outline stay at the world origin, because
         // m_ScreenPosition is stored relative to the parent.
         if(tracker.transform.parent != null)
-        position = tracker.transform.parent.transform.TransformPoint(tracker.m_ScreenPosition);
+        position = tracker.transform.parent.TransformPoint(tracker.m_ScreenPosition);
 
        
        // Only the Move and Rotate tools show a handle; any other tool just draws the outline.
@@ -239,8 +239,7 @@ public class HeadTrackingEditor : Editor
                     // GUI.changed is set when the handle was dragged during this event, so the
                     // stored value is only written then, and only when there is a parent to be
                     // relative to.
-                    Vector3 localPos = tracker.transform.parent.InverseTransformPoint(position);
-                    tracker.m_ScreenPosition = localPos;
+                    tracker.m_ScreenPosition = tracker.transform.parent.InverseTransformPoint(position);
                 }
             break;
 
